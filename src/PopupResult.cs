@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PopupResult : Popup {
+	public UILabel recordLabel;
+
+	public void SetData(int currentRecord) {
+		recordLabel.text = currentRecord.ToString();
+	}
+}
