@@ -176,4 +176,14 @@ public class ShopTests : GameTest {
 		shop.BuyCoin(data);
 		Assert.Equal(8640, Coins);
 	}
+
+	[Fact]
+	public void KeyChargeTextAndTimeRules() {
+		GameManager game = GameManager.Instance;
+		game.playerData.key = 2;
+		game.ChargeKey(game.maxKey);
+		Assert.Equal(5, game.playerData.key);
+		Assert.Equal("01:02:05", game.GetHourSecString(3725));
+		Assert.Equal("no_such_key", game.GetTextKey("no_such_key"));
+	}
 }

@@ -30,9 +30,11 @@ public class UIManagerTests : GameTest {
 		Assert.Equal(1024, MainMask);
 
 		ui.OpenRanking();
+		ui.OpenNotice();
 		ui.OpenLoadingSmall();
 		ui.CloseLoading();
 		Assert.Null(Find("Loading_small(Clone)"));
+		Assert.Equal("notice(Clone)", Current.name);
 		Assert.Equal(0, MainMask);
 	}
 
