@@ -13,7 +13,6 @@ public abstract class GameTest {
 	protected UIManager ui;
 
 	protected GameTest() {
-		Player.Unload();
 		File.Delete(Path.Combine(AppContext.BaseDirectory, "playerprefs.txt"));
 		GooglePlayConnection.state = GPConnectionState.STATE_DISCONNECTED;
 		SA_Singleton<AndroidInAppPurchaseManager>.instance.approvePurchase = false;
