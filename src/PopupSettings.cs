@@ -54,7 +54,8 @@ public class PopupSettings : Popup {
     GameManager.Instance.BannerOn();
 	}
   /// <summary>
-  /// Rebuilds every label and sprite from saved state. OnEnable calls it and OnLanguage calls it
+  /// Rebuilds every label and sprite from saved state; the sensitivity is read only while the popup
+  /// is built, so a value not yet saved survives. OnEnable calls it and OnLanguage calls it
   /// again, so it must stay safe to repeat.
   /// </summary>
   public void SetText(){
@@ -114,7 +115,9 @@ public class PopupSettings : Popup {
 			break;
 		}
 		
-		currentSensi = GameManager.Instance.GetTiltingSensitive();
+		if(!isInit){
+			currentSensi = GameManager.Instance.GetTiltingSensitive();
+		}
 		sensiLabel.text = currentSensi.ToString();
 	}
 	private void InitControl(){

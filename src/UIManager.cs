@@ -486,10 +486,14 @@ public class UIManager : MonoBehaviour {
 	public void OpenMail() {
 		PageActive(false);
 		
+		if(this.currentPopup != null) {
+			GameObject messageObject = this.currentPopup;
+			this.tempPopup.Add(messageObject);
+			messageObject.SetActive(false);
+		}
+		
 		GameObject object1 = Resources.Load("Prefabs/Popup/mail") as GameObject;
 		object1.transform.localScale = this.transform.localScale;
-		// The current pop-up is replaced without being pushed, so anything current before this
-		// call is no longer tracked and stays on screen.
 		this.currentPopup = Instantiate(object1) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;

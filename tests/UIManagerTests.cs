@@ -135,6 +135,7 @@ public class UIManagerTests : GameTest {
 		openers["setting_language"] = ui.OpenSelectLanguage;
 		openers["select_job"] = ui.OpenSelectType;
 		openers["setting_locale"] = () => ui.OpenSettingLocale(false);
+		openers["mail"] = ui.OpenMail;
 		string below = null;
 		foreach(KeyValuePair<string, Action> opener in openers) {
 			opener.Value();
@@ -171,7 +172,6 @@ public class UIManagerTests : GameTest {
 		UserData user = new UserData();
 		user.name = "Kim";
 		Dictionary<string, Action> openers = new Dictionary<string, Action>();
-		openers["mail"] = ui.OpenMail;
 		openers["mission_main"] = () => ui.OpenStageInfo(2);
 		openers["license"] = () => ui.OpenPlayerLicense(user);
 		openers["tutorial_control"] = ui.OpenTutorialControl;
