@@ -216,21 +216,21 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void OpenSmallMessage(string message) {
-		GameObject messageObject = Resources.Load("Prefabs/Popup/message_small") as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/message_small") as GameObject;
 		// The asset is scaled before cloning and set back to one afterwards, so later loads of the
 		// same prefab start from scale one.
-		messageObject.transform.localScale = this.transform.localScale;
+		prefab.transform.localScale = this.transform.localScale;
 		// The small message is not tracked as current or hidden, so it does not affect the pop-up
 		// stack or ClosePopup.
-		GameObject tempPopup = Instantiate(messageObject) as GameObject;
-		tempPopup.transform.parent = this.transform;
-		tempPopup.transform.localScale = Vector3.one;
+		GameObject smallMessage = Instantiate(prefab) as GameObject;
+		smallMessage.transform.parent = this.transform;
+		smallMessage.transform.localScale = Vector3.one;
 		// A z of -10 draws this pop-up in front of those placed at zero.
-		tempPopup.transform.localPosition = new Vector3(0, 0, -10);
+		smallMessage.transform.localPosition = new Vector3(0, 0, -10);
 		
-		messageObject.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 		
-		tempPopup.GetComponent<PopupMessageSmall>().SetMessage(message);
+		smallMessage.GetComponent<PopupMessageSmall>().SetMessage(message);
 	}
 
 	public void OpenMessage(string message) {
@@ -305,14 +305,14 @@ public class UIManager : MonoBehaviour {
 			this.currentPopup = null;
 		}
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/promotion") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/promotion") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = new Vector3(0, 0, -10);
 		
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenDailyBonus() {
@@ -325,14 +325,14 @@ public class UIManager : MonoBehaviour {
 			this.currentPopup = null;
 		}
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/daily_bonus") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/daily_bonus") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = new Vector3(0, 0, -10);
 		
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenStartItem() {
@@ -345,14 +345,14 @@ public class UIManager : MonoBehaviour {
 			this.currentPopup = null;
 		}
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/start_item") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/start_item") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = new Vector3(0, 0, -10);
 		
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenShop(ShopItemType shopType) {
@@ -365,14 +365,14 @@ public class UIManager : MonoBehaviour {
 			this.currentPopup = null;
 		}
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/shop") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/shop") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = new Vector3(0, 0, -10);
 		
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 
 		this.currentPopup.GetComponent<PopupShop>().OpenShop(shopType);
 	}
@@ -387,14 +387,14 @@ public class UIManager : MonoBehaviour {
 			this.currentPopup = null;
 		}
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/car_info") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/car_info") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = new Vector3(0, 0, -10);
 		
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 
 		this.currentPopup.GetComponent<PopupCarInfo>().SetData(data);
 	}
@@ -409,14 +409,14 @@ public class UIManager : MonoBehaviour {
 			this.currentPopup = null;
 		}
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/car_shop") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/car_shop") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = new Vector3(0, 0, -10);
 		
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 		
 		this.currentPopup.GetComponent<PopupCarShop>().SetData(data);
 	}
@@ -431,14 +431,14 @@ public class UIManager : MonoBehaviour {
 			this.currentPopup = null;
 		}
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/share") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/share") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = new Vector3(0, 0, -10);
 		
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenNewRanking(int rank) {
@@ -451,26 +451,26 @@ public class UIManager : MonoBehaviour {
 			this.currentPopup = null;
 		}
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/share") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/share") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = new Vector3(0, 0, -10);
 		
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenResult(int currentRecord) {
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/result") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		GameObject popup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/result") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		GameObject popup = Instantiate(prefab) as GameObject;
 		popup.transform.parent = this.transform;
 		popup.transform.localScale = Vector3.one;
 		popup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 		popup.GetComponent<PopupResult>().SetData(currentRecord);
 
 		// A result that arrives while another pop-up is current is queued hidden behind it and
@@ -492,37 +492,37 @@ public class UIManager : MonoBehaviour {
 			messageObject.SetActive(false);
 		}
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/mail") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/mail") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenStageInfo(int stage) {
 		PageActive(false);
 
-		GameObject object1 = Resources.Load("Prefabs/Popup/mission_main") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/mission_main") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenPlayerLicense(UserData data) {
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/license") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/license") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 
 		this.currentPopup.GetComponent<PopupLicense>().SetData(data);
 	}
@@ -590,13 +590,13 @@ public class UIManager : MonoBehaviour {
 
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/select_friends") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/select_friends") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenResumeGame() {
@@ -606,23 +606,23 @@ public class UIManager : MonoBehaviour {
 
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/resume") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/resume") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenTutorialControl() {
-		GameObject object1 = Resources.Load("Prefabs/Popup/tutorial_control") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/tutorial_control") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 
 		// Input is disabled after the pop-up is created, unlike most openers, which disable it
 		// first.
@@ -630,25 +630,25 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void OpenTutorial() {
-		GameObject object1 = Resources.Load("Prefabs/Popup/tutorial") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/tutorial") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 		
 		PageActive(false);
 	}
 
 	public void OpenTutorialCollision(int index) {
-		GameObject object1 = Resources.Load("Prefabs/Popup/tutorial_collision") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/tutorial_collision") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 		
 		PageActive(false);
 
@@ -662,13 +662,13 @@ public class UIManager : MonoBehaviour {
 
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/pause") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/pause") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenSettingLocale(bool isLocale) {
@@ -680,13 +680,13 @@ public class UIManager : MonoBehaviour {
 
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/setting_locale") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/setting_locale") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 
 		this.currentPopup.GetComponent<PopupSettingLocale>().SetFlag();
 	}
@@ -698,13 +698,13 @@ public class UIManager : MonoBehaviour {
 		
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/settings") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/settings") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void SetTutoArrow(string desc, Vector3 pos) {
@@ -806,13 +806,13 @@ public class UIManager : MonoBehaviour {
 		
 		PageActive(false);
 		
-		GameObject titlePopup = Resources.Load("Prefabs/Popup/select_job") as GameObject;
-		titlePopup.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(titlePopup) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/select_job") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		titlePopup.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 
 		this.currentPopup.GetComponent<PopupJobSelect>().SetSelect();
 	}
@@ -824,13 +824,13 @@ public class UIManager : MonoBehaviour {
 
 		PageActive(false);
 		
-		GameObject titlePopup = Resources.Load("Prefabs/Popup/select_job") as GameObject;
-		titlePopup.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(titlePopup) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/select_job") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		titlePopup.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 		
 		this.currentPopup.GetComponent<PopupJobSelect>().SetView();
 	}
@@ -844,13 +844,13 @@ public class UIManager : MonoBehaviour {
 		
 		PageActive(false);
 		
-		GameObject titlePopup = Resources.Load("Prefabs/Popup/notice") as GameObject;
-		titlePopup.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(titlePopup) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/notice") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		titlePopup.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenSelectLanguage() {
@@ -862,60 +862,60 @@ public class UIManager : MonoBehaviour {
 		
 		PageActive(false);
 		
-		GameObject titlePopup = Resources.Load("Prefabs/Popup/setting_language") as GameObject;
-		titlePopup.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(titlePopup) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/setting_language") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		titlePopup.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenControlSelect() {
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/control") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/control") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenBonus() {
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/bonus") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/bonus") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenFreeCoin() {
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/cross_promotion") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/cross_promotion") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 
 	public void OpenTerms() {
 		PageActive(false);
 		
-		GameObject object1 = Resources.Load("Prefabs/Popup/terms") as GameObject;
-		object1.transform.localScale = this.transform.localScale;
-		this.currentPopup = Instantiate(object1) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/Popup/terms") as GameObject;
+		prefab.transform.localScale = this.transform.localScale;
+		this.currentPopup = Instantiate(prefab) as GameObject;
 		this.currentPopup.transform.parent = this.transform;
 		this.currentPopup.transform.localScale = Vector3.one;
 		this.currentPopup.transform.localPosition = Vector3.zero;
-		object1.transform.localScale = Vector3.one;
+		prefab.transform.localScale = Vector3.one;
 	}
 }
