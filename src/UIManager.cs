@@ -257,9 +257,8 @@ public class UIManager : MonoBehaviour {
 
 			// The current pop-up is hidden and pushed onto the stack so ClosePopup can bring it
 			// back after this one closes.
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 		}
 
 		GameObject messagePopup = Resources.Load("Prefabs/Popup/message") as GameObject;
@@ -279,9 +278,8 @@ public class UIManager : MonoBehaviour {
 		// The current pop-up is pushed onto the stack and hidden; the same push step is used by
 		// the openers that follow.
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 			this.currentPopup = null;
 		}
 		
@@ -299,9 +297,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 			this.currentPopup = null;
 		}
 		
@@ -319,9 +316,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 			this.currentPopup = null;
 		}
 		
@@ -339,9 +335,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 			this.currentPopup = null;
 		}
 		
@@ -359,9 +354,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 			this.currentPopup = null;
 		}
 		
@@ -381,9 +375,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 			this.currentPopup = null;
 		}
 		
@@ -403,9 +396,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 			this.currentPopup = null;
 		}
 		
@@ -425,9 +417,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 			this.currentPopup = null;
 		}
 		
@@ -445,9 +436,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 			this.currentPopup = null;
 		}
 		
@@ -487,9 +477,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 		}
 		
 		GameObject prefab = Resources.Load("Prefabs/Popup/mail") as GameObject;
@@ -799,9 +788,8 @@ public class UIManager : MonoBehaviour {
 		// Selecting a type stacks over the current pop-up; viewing types below refuses to open
 		// while any pop-up is current.
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 		}
 		
 		PageActive(false);
@@ -837,9 +825,8 @@ public class UIManager : MonoBehaviour {
 
 	public void OpenNotice() {
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 		}
 		
 		PageActive(false);
@@ -855,9 +842,8 @@ public class UIManager : MonoBehaviour {
 
 	public void OpenSelectLanguage() {
 		if(this.currentPopup != null) {
-			GameObject messageObject = this.currentPopup;
-			this.tempPopup.Add(messageObject);
-			messageObject.SetActive(false);
+			this.tempPopup.Add(this.currentPopup);
+			this.currentPopup.SetActive(false);
 		}
 		
 		PageActive(false);
