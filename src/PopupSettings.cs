@@ -239,9 +239,9 @@ public class PopupSettings : Popup {
 	public UISprite flagSprite;
 	
 	public void OnLanguage(){
-		// Cycles through locale values 0 to 3 and then wraps to EN. For example, 3 goes to EN and
-		// 2 goes to 3. Adding a locale means changing the bound 3.
-		Locale nextLocale = (int)GameManager.Instance.locale < 3 ? GameManager.Instance.locale + 1 : Locale.EN;
+		// Cycles through the locales from EN to ID and then wraps to EN. Adding a locale means
+		// changing the bound ID.
+		Locale nextLocale = GameManager.Instance.locale < Locale.ID ? GameManager.Instance.locale + 1 : Locale.EN;
 		GameManager.Instance.SetLanguage(nextLocale);
 		PlayerPrefs.SetInt("SettingLocale",(int)nextLocale);
 		

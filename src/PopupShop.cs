@@ -17,7 +17,7 @@ public class PopupShop : Popup {
 	/// focusObjs is indexed by the ShopItemType value, so its order must follow the enum: COIN,
 	/// then KEY, and so on.
 	/// </summary>
-	public UnityEngine.GameObject[] focusObjs;
+	public GameObject[] focusObjs;
 	
 	public GameObject coinBonusMark;
 	
